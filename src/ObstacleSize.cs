@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Listed from smallest to largest.
+/// </summary>
+public enum ObstacleSize
+    {
+        Small,
+        Big,
+        VeryBig
+    }
