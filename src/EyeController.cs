@@ -46,9 +46,9 @@ public class EyeController : MonoBehaviour
 	}
 	void Start ()
 	{
-		if(isLeft)
+		if(!isLeft)
 		{
-			// myPlayerIndex stays 0 for the right eye; Start must run before Update indexes
+			// myPlayerIndex stays 0 for the left eye; Start must run before Update indexes
 			// _isPlayerActive with it.
 			myPlayerIndex = 1;
 		}

@@ -270,7 +270,7 @@ public class GameLayout : MonoBehaviour {
 						tutorialController.isTutorialPaused = false;
 					}
 
-				} else if(!isTutorial && players[0].playerState == PlayerState.preInGame && players[1].playerState == PlayerState.preInGame){
+				} else if(!isTutorial && players[0].playerState == PlayerState.passive && players[1].playerState == PlayerState.passive){
 					// Outside the tutorial, filling starts only after boostActivateDelay, when
 					// ActivateBoost has run from InitVisuals.
 					if(!GameManager.energyModeIsCoolingDown && boostActivated){
@@ -449,7 +449,7 @@ public class GameLayout : MonoBehaviour {
 			if (!isRight && GameManager.score > 0 && GameManager.best == spawnedObstCounter) {
 				// Big obstacles are returned to the pool and redrawn until a smaller one comes up,
 				// so the best-score mark has room.
-				while(spawnedObstacle.GetComponent<ObstacleController>().size == ObstacleSize.big){
+				while(spawnedObstacle.GetComponent<ObstacleController>().size == ObstacleSize.Big){
 					spawnedObstacle.GetComponent<MovableObjectController>().ReturnToPoolBitchNegga();
 					spawnedObstacle = obstaclesPoolLeft.GetRandomTransform ();
 				}

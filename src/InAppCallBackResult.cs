@@ -1,12 +1,11 @@
 using UnityEngine;
 
-#if UNITY_IPHONE
 public enum InAppCallBackResult{
 	DidReceiveProducts,
 	DidPurchase,
 	DidRestore,
 	FailedToPurchase,
 	FailedToRestore,
-	DidCancel
+	DidCancel,
+	Success
 }
-#endif

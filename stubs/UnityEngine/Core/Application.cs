@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine's Application: a Linux player (neither Android nor macOS), a settable
+// persistentDataPath (created when read), and OpenURL that prints and keeps the address.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8,
+		Android = 11, LinuxPlayer = 13, LinuxEditor = 16
+	}
+
+	public static class Application
+	{
+		private static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "eyes-game");
+
+		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		public static bool isEditor => false;
+		public static bool isMobilePlatform => false;
+		public static int targetFrameRate { get; set; } = -1;
+
+		/// <summary>Every address OpenURL was given, oldest first.</summary>
+		public static readonly List<string> openedUrls = new List<string>();
+
+		/// <summary>The folder for saved data; the host or a test may point it elsewhere.</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				Directory.CreateDirectory(dataPath);
+				return dataPath;
+			}
+			set { dataPath = value; }
+		}
+
+		public static void OpenURL(string url)
+		{
+			Debug.Log("OpenURL: " + url);
+			openedUrls.Add(url);
+		}
+	}
+}

@@ -1,0 +1,86 @@
+// Stand-in for the Unity engine's Texture and Texture2D: an RGBA pixel buffer (row 0 at the bottom, as
+// the engine's); ReadPixels copies the blank (black) screen, EncodeToJPG/PNG give real images via SkiaSharp.
+using System;
+using System.Runtime.InteropServices;
+using SkiaSharp;
+
+namespace UnityEngine
+{
+	public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+
+	public class Texture : Object
+	{
+		public virtual int width { get; protected set; }
+		public virtual int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		private readonly byte[] rgba;
+
+		public TextureFormat format { get; }
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+		{
+			this.width = width;
+			this.height = height;
+			format = textureFormat;
+			rgba = new byte[width * height * 4];
+		}
+
+		public void SetPixel(int x, int y, Color color)
+		{
+			if (x < 0 || y < 0 || x >= width || y >= height)
+				return;
+			int i = (y * width + x) * 4;
+			rgba[i] = ToByte(color.r);
+			rgba[i + 1] = ToByte(color.g);
+			rgba[i + 2] = ToByte(color.b);
+			rgba[i + 3] = format == TextureFormat.RGB24 ? (byte)255 : ToByte(color.a);
+		}
+
+		public Color GetPixel(int x, int y)
+		{
+			x = Mathf.Clamp(x, 0, width - 1);
+			y = Mathf.Clamp(y, 0, height - 1);
+			int i = (y * width + x) * 4;
+			return new Color(rgba[i] / 255f, rgba[i + 1] / 255f, rgba[i + 2] / 255f, rgba[i + 3] / 255f);
+		}
+
+		/// <summary>Copies the screen rectangle to (destX, destY); nothing is drawn here, so the screen is black.</summary>
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			int w = (int)source.width, h = (int)source.height;
+			for (int y = 0; y < h; y++)
+				for (int x = 0; x < w; x++)
+					SetPixel(destX + x, destY + y, Color.black);
+		}
+
+		/// <summary>Would upload the pixels to the graphics card; the pixels are already where readers look.</summary>
+		public void Apply() { }
+
+		public byte[] EncodeToJPG(int quality = 75) => Encode(SKEncodedImageFormat.Jpeg, quality);
+		public byte[] EncodeToPNG() => Encode(SKEncodedImageFormat.Png, 100);
+
+		private byte[] Encode(SKEncodedImageFormat imageFormat, int quality)
+		{
+			// Image rows run top-down, texture rows bottom-up.
+			int row = width * 4;
+			byte[] flipped = new byte[rgba.Length];
+			for (int y = 0; y < height; y++)
+				Buffer.BlockCopy(rgba, (height - 1 - y) * row, flipped, y * row, row);
+			SKAlphaType alpha = format == TextureFormat.RGB24 ? SKAlphaType.Opaque : SKAlphaType.Unpremul;
+			using (SKBitmap bitmap = new SKBitmap(new SKImageInfo(width, height, SKColorType.Rgba8888, alpha)))
+			{
+				Marshal.Copy(flipped, 0, bitmap.GetPixels(), flipped.Length);
+				using (SKImage image = SKImage.FromBitmap(bitmap))
+				using (SKData data = image.Encode(imageFormat, quality))
+					return data.ToArray();
+			}
+		}
+
+		private static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+	}
+}
