@@ -136,12 +136,13 @@ namespace UnityEngine
 			return aMin.x < bMax.x && aMax.x > bMin.x && aMin.y < bMax.y && aMax.y > bMin.y && aMin.z < bMax.z && aMax.z > bMin.z;
 		}
 
-		/// <summary>Distance along the ray to the box (0 when the origin is inside), or -1 when the ray
-		/// misses it within maxDistance; normal is the face the ray enters through.</summary>
+		/// <summary>Distance along the ray to the box, or -1 when the ray misses it within maxDistance or
+		/// starts inside it (as the engine's raycasts, which don't hit a collider from within); normal is
+		/// the face the ray enters through.</summary>
 		internal float RayDistance(Vector3 origin, Vector3 direction, float maxDistance, out Vector3 normal)
 		{
 			Vector3 lo = min, hi = max;
-			float tMin = 0f, tMax = maxDistance;
+			float tMin = float.NegativeInfinity, tMax = maxDistance;
 			normal = -direction;
 			for (int axis = 0; axis < 3; axis++)
 			{
@@ -170,7 +171,7 @@ namespace UnityEngine
 				if (tMin > tMax)
 					return -1f;
 			}
-			return tMin;
+			return tMin < 0f ? -1f : tMin;
 		}
 
 		public override string ToString() => "Center: " + centerField + ", Extents: " + extentsField;
@@ -190,7 +191,7 @@ namespace UnityEngine
 			=> Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
 		/// <summary>The nearest hit against enabled colliders on active objects whose layer is in the mask
-		/// (triggers included); an origin inside a box hits it at distance 0.</summary>
+		/// (triggers included); a box the ray starts inside is not hit.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = AllLayers)
 		{
 			hitInfo = new RaycastHit();
