@@ -63,6 +63,7 @@ public class GiftEyeController : MonoBehaviour {
             springTransform.position = eyeTransform.position;
             springTransform.parent = eyeTransform.GetChild(0);
             springTransform.GetComponent<SpringEyeBaseJoint>().target = hiddenEyePos;
+            springTransform = null;
         }
         if (visualPool != null)
             visualPool.AddTransform(eyeTransform);
