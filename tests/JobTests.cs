@@ -121,8 +121,9 @@ public class JobTests
 	{
 		GameHost game = Played("BestScore", 7);
 		game.Play();
-		Assert.True(game.Until(() => GameManager.score >= 6, 60f, dodge: true));
-		Assert.Equal(0, int.Parse(game.GameLayout.scoreMark1.GetComponent<TextMesh>().text) % 5);
+		Assert.True(game.Until(() => GameManager.score >= 10, 60f, dodge: true));
+		int mark = int.Parse(game.GameLayout.scoreMark1.GetComponent<TextMesh>().text);
+		Assert.True(mark >= 10 && mark % 5 == 0);
 		Assert.NotEqual(40f, game.GameLayout.bestScoreMark1.localPosition.z, 1);
 		int[] colours = (int[])game.GameManager.colIndexes.Clone();
 		Assert.True(game.Until(() => GameManager.score >= 20, 60f, dodge: true));
