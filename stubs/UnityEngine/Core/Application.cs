@@ -8,8 +8,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8,
-		Android = 11, LinuxPlayer = 13, LinuxEditor = 16
+		OSXEditor = 0, OSXPlayer = 1, Android = 11, LinuxPlayer = 13
 	}
 
 	public static class Application
@@ -17,8 +16,6 @@ namespace UnityEngine
 		private static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "eyes-game");
 
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => false;
 		public static int targetFrameRate { get; set; } = -1;
 
 		/// <summary>Every address OpenURL was given, oldest first.</summary>

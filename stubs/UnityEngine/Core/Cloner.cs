@@ -16,7 +16,7 @@ namespace UnityEngine
 
 		private static readonly Dictionary<Type, FieldInfo[]> copiedFields = new Dictionary<Type, FieldInfo[]>();
 
-		public static Object Clone(Object original, bool setPose, Vector3 position, Quaternion rotation)
+		public static Object Clone(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -34,8 +34,8 @@ namespace UnityEngine
 				CopyFields(source, (Component)map[source], map);
 
 			Transform t = copyRoot.transform;
-			t.position = setPose ? position : sourceRoot.transform.position;
-			t.rotation = setPose ? rotation : sourceRoot.transform.rotation;
+			t.position = position;
+			t.rotation = rotation;
 
 			Engine.SyncHierarchy(copyRoot);
 			return original is GameObject ? copyRoot : map[original];

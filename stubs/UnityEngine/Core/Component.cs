@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's Component and Behaviour: a component lives on one GameObject and shares
 // its name, tag and transform; a Behaviour can be enabled or disabled (a script gets OnEnable/OnDisable).
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -23,13 +21,8 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public bool CompareTag(string tag) => go.CompareTag(tag);
-
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Debug: the console is Engine.Log (by default the standard output).
-using System;
-
 namespace UnityEngine
 {
 	public static class Debug
@@ -8,11 +6,7 @@ namespace UnityEngine
 		private static string Text(object message) => message == null ? "Null" : message.ToString();
 
 		public static void Log(object message) => Engine.Log?.Invoke(Text(message));
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Engine.Log?.Invoke(Text(message));
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Engine.Log?.Invoke("Error: " + Text(message));
-		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogException(Exception exception) => Engine.Log?.Invoke("Exception: " + exception);
 	}
 }

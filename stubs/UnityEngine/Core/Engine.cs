@@ -31,7 +31,6 @@ namespace UnityEngine
 			public string methodName;
 			public MethodInfo method;
 			public double due;
-			public float repeatRate;
 			public bool cancelled;
 		}
 
@@ -229,7 +228,7 @@ namespace UnityEngine
 					{
 						Sync(mb);
 						if (!g.activeInHierarchy)
-							StopCoroutines(mb, co => true);
+							StopCoroutines(mb);
 					}
 				}
 			}
@@ -314,7 +313,7 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay, float repeatRate)
+		internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay)
 		{
 			MethodInfo method = owner.info.Parameterless(methodName);
 			if (method == null)
@@ -327,8 +326,7 @@ namespace UnityEngine
 				owner = owner,
 				methodName = methodName,
 				method = method,
-				due = Time.timeValue + delay,
-				repeatRate = repeatRate
+				due = Time.timeValue + delay
 			});
 		}
 
@@ -337,14 +335,6 @@ namespace UnityEngine
 			foreach (InvokeTimer inv in invokes)
 				if (inv.owner == owner && (methodName == null || inv.methodName == methodName))
 					inv.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeTimer inv in invokes)
-				if (!inv.cancelled && inv.owner == owner && (methodName == null || inv.methodName == methodName))
-					return true;
-			return false;
 		}
 
 		/// <summary>Calls the invokes that are due, earliest first (also on inactive objects; not on destroyed ones).</summary>
@@ -360,10 +350,7 @@ namespace UnityEngine
 			{
 				if (inv.cancelled || inv.owner.destroyed)
 					continue;
-				if (inv.repeatRate > 0f)
-					inv.due += inv.repeatRate;
-				else
-					inv.cancelled = true;
+				inv.cancelled = true;
 				Call(inv.owner, inv.method, null);
 			}
 			invokes.RemoveAll(inv => inv.cancelled || inv.owner.destroyed);
@@ -381,7 +368,7 @@ namespace UnityEngine
 			return Call(owner, method, args) as IEnumerator;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				throw new ArgumentNullException(nameof(routine));
@@ -390,16 +377,16 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine(owner, routine, methodName);
+			Coroutine co = new Coroutine(owner, routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
-				if (co.owner == owner && which(co))
+				if (co.owner == owner)
 					co.done = true;
 		}
 
@@ -580,7 +567,7 @@ namespace UnityEngine
 			}
 			if (mb.awoken)
 				Call(mb, mb.info.OnDestroy, null);
-			StopCoroutines(mb, co => true);
+			StopCoroutines(mb);
 		}
 
 		private static void CollectHierarchy(GameObject go, List<GameObject> all)

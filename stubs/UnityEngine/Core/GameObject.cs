@@ -14,8 +14,6 @@ namespace UnityEngine
 		private bool activeSelfField = true;
 		internal bool activeInHierarchyField = true;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -24,16 +22,9 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public Transform transform => transformComponent;
-		public GameObject gameObject => this;
 
 		public bool activeSelf => activeSelfField;
 		public bool activeInHierarchy => activeInHierarchyField && !destroyed;
@@ -49,8 +40,6 @@ namespace UnityEngine
 		/// <summary>Sets activeSelf without any messages; the cloner fixes the hierarchy flags itself.</summary>
 		internal void SetActiveSelfRaw(bool value) { activeSelfField = value; }
 
-		public bool CompareTag(string tag) => this.tag == tag;
-
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
 		/// <summary>Adds the component (after the ones its RequireComponent attributes need); after the scene
@@ -61,11 +50,9 @@ namespace UnityEngine
 				return transform;
 			foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
 			{
-				foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-				{
-					if (needed != null && !needed.IsAbstract && GetComponent(needed) == null)
-						AddComponent(needed);
-				}
+				Type needed = req.m_Type0;
+				if (needed != null && !needed.IsAbstract && GetComponent(needed) == null)
+					AddComponent(needed);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
@@ -145,15 +132,6 @@ namespace UnityEngine
 					return c;
 			}
 			return default(T);
-		}
-
-		/// <summary>The first active object with that name, or null.</summary>
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.objects)
-				if (!go.destroyed && go.activeInHierarchy && go.name == name)
-					return go;
-			return null;
 		}
 
 		/// <summary>Calls the method of that name on every script of this object that has one (any visibility);

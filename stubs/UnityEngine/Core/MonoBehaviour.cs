@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's MonoBehaviour: the base of the game's scripts. The engine calls their
-// messages (Awake, OnEnable, Start, Update...) by name; Invoke/InvokeRepeating run methods by name on
-// scaled time; coroutines step once per frame after Update (see Engine for the frame order).
+// messages (Awake, OnEnable, Start, Update...) by name; Invoke runs methods by name on scaled time;
+// coroutines step once per frame after Update (see Engine for the frame order).
 using System.Collections;
 
 namespace UnityEngine
@@ -18,30 +18,19 @@ namespace UnityEngine
 		public static void print(object message) => Debug.Log(message);
 
 		/// <summary>Calls the parameterless method of that name after time scaled seconds.</summary>
-		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
+		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 
-		/// <summary>Calls the method after time scaled seconds, then every repeatRate seconds.</summary>
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-
-		public void CancelInvoke() => Engine.CancelInvokes(this, null);
 		public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-		public bool IsInvoking() => Engine.IsInvoking(this, null);
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
 		/// <summary>Runs the routine up to its first yield now, then resumes it as its yields say.</summary>
-		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
 		/// <summary>Starts the coroutine method of that name (any visibility), passing value when it takes one.</summary>
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
 			IEnumerator routine = Engine.CallCoroutineMethod(this, methodName, value);
-			return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+			return routine == null ? null : Engine.StartCoroutine(this, routine);
 		}
-
-		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 	}
 
 	public class YieldInstruction { }
@@ -67,18 +56,16 @@ namespace UnityEngine
 
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
-		internal readonly string methodName;
 		internal bool done;
 		internal Wait wait;
 		internal int resumeFrame;
 		internal double resumeTime;
 		internal Coroutine waitingFor;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			this.methodName = methodName;
 		}
 	}
 }

@@ -36,19 +36,9 @@ namespace UnityEngine
 			Engine.ScheduleDestroy(obj, t);
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Cloner.Clone(original, true, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
+			return Cloner.Clone(original, position, rotation);
 		}
 
 		/// <summary>The first object of that type (or a subtype) on an active GameObject; enabled is not required.</summary>
