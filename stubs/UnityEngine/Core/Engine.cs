@@ -124,7 +124,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.deltaTime = dt;
 			Time.timeValue += dt;
-			Time.unscaledTimeValue += FrameTime;
 
 			fixedAccumulator += dt;
 			while (fixedAccumulator + TimeEpsilon >= Time.fixedDeltaTime)

@@ -10,12 +10,6 @@ namespace UnityEngine
 
 		private int mask;
 
-		public int value
-		{
-			get { return mask; }
-			set { mask = value; }
-		}
-
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
 
@@ -46,19 +40,6 @@ namespace UnityEngine
 			if (layer == 0)
 				return "Default";
 			return names.TryGetValue(layer, out string n) ? n : "";
-		}
-
-		/// <summary>The mask of the named layers (unknown names add nothing).</summary>
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames)
-			{
-				int layer = NameToLayer(n);
-				if (layer >= 0)
-					m |= 1 << layer;
-			}
-			return m;
 		}
 	}
 }

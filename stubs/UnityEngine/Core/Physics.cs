@@ -6,7 +6,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { Impulse = 1 }
 
 	public class Collider : Component
 	{
@@ -40,23 +40,16 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
-		/// <summary>Kept as a value; no gravity is ever applied.</summary>
-		public bool useGravity { get; set; } = true;
 		public Vector3 velocity { get; set; } = Vector3.zero;
 		public float mass { get; set; } = 1f;
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 
-		public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			switch (mode)
 			{
-				case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
 				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
 			}
 		}
 	}
@@ -75,19 +68,14 @@ namespace UnityEngine
 		public Vector3 origin { get { return originField; } set { originField = value; } }
 		public Vector3 direction { get { return directionField; } set { directionField = value.normalized; } }
 
-		public Vector3 GetPoint(float distance) => originField + directionField * distance;
-
 		public override string ToString() => "Origin: " + originField + ", Dir: " + directionField;
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; internal set; }
 		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	/// <summary>What a collider touched: the other collider, and its rigidbody's object when it has one.</summary>
@@ -96,7 +84,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get; internal set; }
 		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-		public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
 	}
 
 	public struct Bounds
@@ -112,22 +99,8 @@ namespace UnityEngine
 
 		public Vector3 center { get { return centerField; } set { centerField = value; } }
 		public Vector3 size { get { return extentsField * 2f; } set { extentsField = value * 0.5f; } }
-		public Vector3 extents { get { return extentsField; } set { extentsField = value; } }
 		public Vector3 min => centerField - extentsField;
 		public Vector3 max => centerField + extentsField;
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		/// <summary>True when the boxes overlap or touch.</summary>
-		public bool Intersects(Bounds other)
-		{
-			Vector3 aMin = min, aMax = max, bMin = other.min, bMax = other.max;
-			return aMin.x <= bMax.x && aMax.x >= bMin.x && aMin.y <= bMax.y && aMax.y >= bMin.y && aMin.z <= bMax.z && aMax.z >= bMin.z;
-		}
 
 		/// <summary>True when the boxes share some volume (touching faces do not count).</summary>
 		internal bool Overlaps(Bounds other)
@@ -137,13 +110,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Distance along the ray to the box, or -1 when the ray misses it within maxDistance or
-		/// starts inside it (as the engine's raycasts, which don't hit a collider from within); normal is
-		/// the face the ray enters through.</summary>
-		internal float RayDistance(Vector3 origin, Vector3 direction, float maxDistance, out Vector3 normal)
+		/// starts inside it (as the engine's raycasts, which don't hit a collider from within).</summary>
+		internal float RayDistance(Vector3 origin, Vector3 direction, float maxDistance)
 		{
 			Vector3 lo = min, hi = max;
 			float tMin = float.NegativeInfinity, tMax = maxDistance;
-			normal = -direction;
 			for (int axis = 0; axis < 3; axis++)
 			{
 				float o = origin[axis], d = direction[axis];
@@ -161,11 +132,7 @@ namespace UnityEngine
 					t2 = swap;
 				}
 				if (t1 > tMin)
-				{
 					tMin = t1;
-					normal = Vector3.zero;
-					normal[axis] = d > 0f ? -1f : 1f;
-				}
 				if (t2 < tMax)
 					tMax = t2;
 				if (tMin > tMax)
@@ -180,9 +147,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int AllLayers = ~0;
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = AllLayers)
-			=> Raycast(origin, direction, out RaycastHit _, maxDistance, layerMask);
 
 		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = AllLayers)
 			=> Raycast(ray.origin, ray.direction, out RaycastHit _, maxDistance, layerMask);
@@ -200,17 +164,15 @@ namespace UnityEngine
 				return false;
 			Collider nearest = null;
 			float nearestDistance = float.PositiveInfinity;
-			Vector3 nearestNormal = Vector3.zero;
 			foreach (Collider c in Engine.colliders)
 			{
 				if (c.destroyed || !c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
-				float d = c.bounds.RayDistance(origin, dir, maxDistance, out Vector3 normal);
+				float d = c.bounds.RayDistance(origin, dir, maxDistance);
 				if (d >= 0f && d < nearestDistance)
 				{
 					nearest = c;
 					nearestDistance = d;
-					nearestNormal = normal;
 				}
 			}
 			if (nearest == null)
@@ -218,9 +180,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit
 			{
 				collider = nearest,
-				distance = nearestDistance,
-				point = origin + dir * nearestDistance,
-				normal = nearestNormal
+				point = origin + dir * nearestDistance
 			};
 			return true;
 		}

@@ -5,13 +5,11 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
-		public static float dpi { get; set; } = 160f;
 
 		internal static void Reset()
 		{
 			width = 1080;
 			height = 1920;
-			dpi = 160f;
 		}
 	}
 }

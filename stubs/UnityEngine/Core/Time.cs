@@ -6,11 +6,9 @@ namespace UnityEngine
 	{
 		internal static double timeValue;
 		internal static double levelLoadTime;
-		internal static double unscaledTimeValue;
 
 		public static float deltaTime { get; internal set; } = Engine.FrameTime;
 		public static float smoothDeltaTime => deltaTime;
-		public static float unscaledDeltaTime => Engine.FrameTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
@@ -19,11 +17,10 @@ namespace UnityEngine
 		public static float time => (float)timeValue;
 		/// <summary>Scaled seconds since Engine.Load.</summary>
 		public static float timeSinceLevelLoad => (float)(timeValue - levelLoadTime);
-		public static float unscaledTime => (float)unscaledTimeValue;
 
 		internal static void Reset()
 		{
-			timeValue = levelLoadTime = unscaledTimeValue = 0;
+			timeValue = levelLoadTime = 0;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 			deltaTime = Engine.FrameTime;

@@ -68,18 +68,12 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-
 		/// <summary>Setting up stores the rotation that turns world up onto the value.</summary>
 		public Vector3 up
 		{
 			get { return rotation * Vector3.up; }
 			set { rotation = FromToRotation(Vector3.up, value); }
 		}
-
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -170,17 +164,6 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string name) => Find(name);
-
-		public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentField == null)
-				return;
-			List<Transform> siblings = parentField.children;
-			siblings.Remove(this);
-			siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-		}
 
 		/// <summary>True when p is this transform or one of its ancestors.</summary>
 		public bool IsChildOf(Transform p)
