@@ -66,8 +66,6 @@ namespace UnityEngine
 			return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360f), Mathf.Repeat(ey * Mathf.Rad2Deg, 360f), Mathf.Repeat(ez * Mathf.Rad2Deg, 360f));
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			if (forward.sqrMagnitude < 1e-10f)
@@ -111,10 +109,6 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(qv, v);
 			return v + q.w * t + Vector3.Cross(qv, t);
 		}
-
-		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
 		public override bool Equals(object other) => other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
 		public override int GetHashCode() => HashCode.Combine(x, y, z, w);

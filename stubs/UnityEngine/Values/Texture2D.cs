@@ -41,14 +41,6 @@ namespace UnityEngine
 			rgba[i + 3] = format == TextureFormat.RGB24 ? (byte)255 : ToByte(color.a);
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, width - 1);
-			y = Mathf.Clamp(y, 0, height - 1);
-			int i = (y * width + x) * 4;
-			return new Color(rgba[i] / 255f, rgba[i + 1] / 255f, rgba[i + 2] / 255f, rgba[i + 3] / 255f);
-		}
-
 		/// <summary>Copies the screen rectangle to (destX, destY); nothing is drawn here, so the screen is black.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
