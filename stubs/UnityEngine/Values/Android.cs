@@ -6,12 +6,9 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		public AndroidJavaObject(string className, params object[] args) { throw AndroidOnly(); }
 		protected AndroidJavaObject() { throw AndroidOnly(); }
 
 		public void Call(string methodName, params object[] args) { throw AndroidOnly(); }
-		public T Call<T>(string methodName, params object[] args) { throw AndroidOnly(); }
-		public void CallStatic(string methodName, params object[] args) { throw AndroidOnly(); }
 		public T Get<T>(string fieldName) { throw AndroidOnly(); }
 		public T GetStatic<T>(string fieldName) { throw AndroidOnly(); }
 

@@ -5,12 +5,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum WrapMode { Once = 1, ClampForever = 8 }
 
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public WrapMode wrapMode { get; set; }
 	}
 
 	public class AnimationState
@@ -25,9 +24,7 @@ namespace UnityEngine
 			get { return length > 0f ? time / length : 0f; }
 			set { time = value * length; }
 		}
-		public WrapMode wrapMode { get; set; }
 		public bool enabled { get; set; }
-		public float weight { get; set; }
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -44,7 +41,7 @@ namespace UnityEngine
 				if (stateOwner != GetInstanceID())
 				{
 					stateOwner = GetInstanceID();
-					stateList = stateList.ConvertAll(s => new AnimationState { name = s.name, clip = s.clip, wrapMode = s.clip.wrapMode });
+					stateList = stateList.ConvertAll(s => new AnimationState { name = s.name, clip = s.clip });
 				}
 				return stateList;
 			}
@@ -65,18 +62,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			AnimationState s = states.Find(st => st.name == newName);
-			if (s != null)
-				s.clip = clip;
-			else
-				AddState(clip, newName);
-		}
-
 		private AnimationState AddState(AnimationClip clip, string name)
 		{
-			AnimationState s = new AnimationState { name = name, clip = clip, wrapMode = clip.wrapMode };
+			AnimationState s = new AnimationState { name = name, clip = clip };
 			states.Add(s);
 			return s;
 		}
@@ -98,24 +86,12 @@ namespace UnityEngine
 			foreach (AnimationState s in states)
 			{
 				s.enabled = s == played;
-				s.weight = s == played ? 1f : 0f;
 			}
 			lastPlayed = animation;
 			return true;
 		}
 
-		/// <summary>Stops every clip and rewinds it.</summary>
-		public void Stop()
-		{
-			foreach (AnimationState s in states)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
 		public bool isPlaying => states.Exists(s => s.enabled);
-		public bool IsPlaying(string name) => states.Exists(s => s.enabled && s.name == name);
 
 		public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
 	}
@@ -123,8 +99,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		private Dictionary<string, int> intParams;
-		private Dictionary<string, float> floatParams;
-		private Dictionary<string, bool> boolParams;
 		private int paramsOwner;
 
 		// The parameters start at their defaults, also in a copy made by Instantiate.
@@ -134,21 +108,11 @@ namespace UnityEngine
 				return;
 			paramsOwner = GetInstanceID();
 			intParams = new Dictionary<string, int>();
-			floatParams = new Dictionary<string, float>();
-			boolParams = new Dictionary<string, bool>();
 		}
 
 		private Dictionary<string, int> ints { get { Own(); return intParams; } }
-		private Dictionary<string, float> floats { get { Own(); return floatParams; } }
-		private Dictionary<string, bool> bools { get { Own(); return boolParams; } }
 
 		public void SetInteger(string name, int value) { ints[name] = value; }
 		public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-		/// <summary>Sets the trigger; with no state machine running here, it stays set (read with GetBool).</summary>
-		public void SetTrigger(string name) { bools[name] = true; }
 	}
 }

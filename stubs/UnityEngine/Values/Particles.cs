@@ -1,14 +1,10 @@
 // Stand-in for the Unity engine's legacy particles (EllipsoidParticleEmitter, Particle): nothing is drawn
-// or simulated; Emit adds particles at the emitter with its worldVelocity, kept as values.
+// or simulated; Emit adds white particles, kept as values.
 namespace UnityEngine
 {
 	public struct Particle
 	{
-		public Vector3 position { get; set; }
-		public Vector3 velocity { get; set; }
 		public Color color { get; set; }
-		public float size { get; set; }
-		public float energy { get; set; }
 	}
 
 	public class EllipsoidParticleEmitter : Component
@@ -27,8 +23,6 @@ namespace UnityEngine
 			set { current = (Particle[])value.Clone(); }
 		}
 
-		public int particleCount => current.Length;
-
 		/// <summary>Adds between minEmission and maxEmission particles (both included).</summary>
 		public void Emit()
 		{
@@ -37,10 +31,8 @@ namespace UnityEngine
 			Particle[] next = new Particle[current.Length + count];
 			current.CopyTo(next, 0);
 			for (int i = current.Length; i < next.Length; i++)
-				next[i] = new Particle { position = transform.position, velocity = worldVelocity, color = Color.white, size = 1f, energy = 1f };
+				next[i] = new Particle { color = Color.white };
 			current = next;
 		}
-
-		public void ClearParticles() { current = new Particle[0]; }
 	}
 }

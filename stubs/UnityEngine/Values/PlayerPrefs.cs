@@ -84,15 +84,5 @@ namespace UnityEngine
 			Store s = Data;
 			return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
 		}
-
-		public static void DeleteKey(string key) { Remove(key); Save(); }
-
-		public static void DeleteAll()
-		{
-			Data.ints.Clear();
-			Data.floats.Clear();
-			Data.strings.Clear();
-			Save();
-		}
 	}
 }

@@ -1,16 +1,14 @@
-// Stand-in for the Unity engine's Rect: a position and size in screen pixels.
+// Stand-in for the Unity engine's Rect: a size in screen pixels (the position is not kept).
 namespace UnityEngine
 {
 	public struct Rect
 	{
-		public float x { get; set; }
-		public float y { get; set; }
 		public float width { get; set; }
 		public float height { get; set; }
 
 		public Rect(float x, float y, float width, float height)
 		{
-			this.x = x; this.y = y; this.width = width; this.height = height;
+			this.width = width; this.height = height;
 		}
 	}
 }

@@ -51,12 +51,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = instance = value; }
 		}
-
-		public Material[] materials
-		{
-			get { return sharedMaterial == null ? new Material[0] : new[] { material }; }
-			set { material = value.Length > 0 ? value[0] : null; }
-		}
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -76,6 +70,5 @@ namespace UnityEngine
 		public Font font { get; set; }
 		public int fontSize { get; set; }
 		public float lineSpacing { get; set; } = 1f;
-		public float characterSize { get; set; } = 1f;
 	}
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
 			return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = name };
 		}
 
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
 		/// <summary>The engine's built-in asset of that name; here only fonts (one Font per name, with a Material).</summary>
 		public static Object GetBuiltinResource(Type type, string path)
 		{
@@ -45,11 +43,8 @@ namespace UnityEngine
 	{
 		private readonly byte[] data;
 
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 
-		public byte[] bytes => (byte[])data.Clone();
 		public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
 		public override string ToString() => text;
 	}
@@ -58,7 +53,6 @@ namespace UnityEngine
 	{
 		public Material material { get; set; }
 
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 }

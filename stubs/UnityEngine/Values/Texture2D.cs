@@ -1,12 +1,12 @@
 // Stand-in for the Unity engine's Texture and Texture2D: an RGBA pixel buffer (row 0 at the bottom, as
-// the engine's); ReadPixels copies the blank (black) screen, EncodeToJPG/PNG give real images via SkiaSharp.
+// the engine's); ReadPixels copies the blank (black) screen, EncodeToJPG gives a real JPEG via SkiaSharp.
 using System;
 using System.Runtime.InteropServices;
 using SkiaSharp;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture : Object
 	{
@@ -19,8 +19,6 @@ namespace UnityEngine
 		private readonly byte[] rgba;
 
 		public TextureFormat format { get; }
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
@@ -54,7 +52,6 @@ namespace UnityEngine
 		public void Apply() { }
 
 		public byte[] EncodeToJPG(int quality = 75) => Encode(SKEncodedImageFormat.Jpeg, quality);
-		public byte[] EncodeToPNG() => Encode(SKEncodedImageFormat.Png, 100);
 
 		private byte[] Encode(SKEncodedImageFormat imageFormat, int quality)
 		{

@@ -1,13 +1,11 @@
 // Stand-in for the Unity engine's UI graphics (UnityEngine.UI Graphic, MaskableGraphic, Text): nothing is
-// drawn; text, font, size, colour and material are kept as values.
+// drawn; text, font, size and material are kept as values.
 namespace UnityEngine.UI
 {
 	public class Graphic : Behaviour
 	{
 		private Material assigned;
 		private Material ownDefault;
-
-		public Color color { get; set; } = Color.white;
 
 		/// <summary>The material set, or else this graphic's own default material.</summary>
 		public Material material
