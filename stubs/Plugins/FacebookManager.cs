@@ -6,14 +6,11 @@ using UnityEngine;
 
 public enum ShareDialogMode {
 	Native,
-	Sheet,
-	Web,
-	FeedBrowser
+	Sheet
 }
 
 public static class FacebookManager {
 	public static int shareCount;
-	public static string lastLink;
 	public static string lastText;
 	public static string lastImagePath;
 
@@ -26,8 +23,7 @@ public static class FacebookManager {
 
 	public static void ShareSheet(string link, string text, ShareDialogMode mode, FacebookUtils.FacebookCallback responseCallback = null, string imagesPath = null) {
 		shareCount++;
-		lastLink = link;
-		lastText = text;
+			lastText = text;
 		lastImagePath = imagesPath;
 		long imageSize = (imagesPath != null && File.Exists(imagesPath)) ? new FileInfo(imagesPath).Length : 0;
 		Debug.Log("[facebook] share (" + mode + "): " + link + " | " + text + " | image " + imagesPath + " (" + imageSize + " bytes)");
@@ -38,12 +34,5 @@ public static class FacebookManager {
 		if (gameManager != null) {
 			gameManager.gameObject.SendMessage("FBShareResult");
 		}
-	}
-
-	public static void Reset() {
-		shareCount = 0;
-		lastLink = null;
-		lastText = null;
-		lastImagePath = null;
 	}
 }

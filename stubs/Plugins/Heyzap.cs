@@ -12,16 +12,6 @@ namespace Heyzap {
 			started = true;
 			Debug.Log("[ads] started");
 		}
-
-		/// <summary>
-		/// Clears the whole SDK: not started, no ad fetched or shown, no listener, no banner.
-		/// </summary>
-		public static void Reset() {
-			started = false;
-			HZInterstitialAd.Reset();
-			HZIncentivizedAd.Reset();
-			HZBannerAd.Reset();
-		}
 	}
 
 	public static class HZInterstitialAd {
@@ -51,12 +41,6 @@ namespace Heyzap {
 			available = false;
 			shownCount++;
 			Debug.Log("[ads] interstitial shown");
-		}
-
-		public static void Reset() {
-			available = false;
-			fetchCount = 0;
-			shownCount = 0;
 		}
 	}
 
@@ -100,13 +84,6 @@ namespace Heyzap {
 				listener("incentivized_result_complete", "default");
 			}
 		}
-
-		public static void Reset() {
-			available = false;
-			fetchCount = 0;
-			shownCount = 0;
-			listener = null;
-		}
 	}
 
 	public class HZBannerShowOptions {
@@ -124,10 +101,6 @@ namespace Heyzap {
 		public static void Hide() {
 			isShowing = false;
 			Debug.Log("[ads] banner hidden");
-		}
-
-		public static void Reset() {
-			isShowing = false;
 		}
 	}
 }

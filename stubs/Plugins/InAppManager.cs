@@ -41,9 +41,4 @@ public static class InAppManager {
 			pending.Clear();
 		}
 	}
-
-	public static void Reset() {
-		pending.Clear();
-		paidForTests = false;
-	}
 }

@@ -1,14 +1,13 @@
 // Stand-in for the JSONObject class of the JSON plug-in: parses with System.Text.Json. An object keeps its
-// keys and, in the same order, its fields in list; a string keeps its text in str; a number or a bool keeps
-// its JSON text in str; an array keeps its items in list; null sets IsNull.
+// keys and, in the same order, its fields (read with GetField); a string keeps its text in str; a number or
+// a bool keeps its JSON text in str; an array or null keeps nothing.
 using System.Collections.Generic;
 using System.Text.Json;
 
 public class JSONObject {
 	public List<string> keys;
-	public List<JSONObject> list;
+	List<JSONObject> list;
 	public string str;
-	public bool IsNull;
 
 	public JSONObject(string json) {
 		using (JsonDocument document = JsonDocument.Parse(json)) {
@@ -31,16 +30,11 @@ public class JSONObject {
 			}
 			break;
 		case JsonValueKind.Array:
-			list = new List<JSONObject>();
-			foreach (JsonElement item in element.EnumerateArray()) {
-				list.Add(new JSONObject(item));
-			}
 			break;
 		case JsonValueKind.String:
 			str = element.GetString();
 			break;
 		case JsonValueKind.Null:
-			IsNull = true;
 			break;
 		default:
 			str = element.GetRawText();

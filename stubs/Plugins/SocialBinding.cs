@@ -32,10 +32,4 @@ public static class SocialBinding {
 			Debug.Log("[leaderboard] " + leaderboardId + ": no score yet");
 		}
 	}
-
-	public static void Reset() {
-		signedIn = false;
-		shownCount = 0;
-		scores.Clear();
-	}
 }
