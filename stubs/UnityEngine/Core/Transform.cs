@@ -2,12 +2,11 @@
 // and rotation. A child's world position is its parent's position plus the parent's world scale times its
 // localPosition (component-wise; rotation does not turn children). Rotations are kept as values: Euler
 // angles stay as they were set, and world rotation is the parents' rotations times the local one.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		private Transform parentField;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -173,9 +172,6 @@ namespace UnityEngine
 					return true;
 			return false;
 		}
-
-		/// <summary>Enumerates the children (a snapshot, so the loop may reparent them).</summary>
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		private bool ParentsUnrotated()
 		{

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's legacy Animation (with AnimationState, AnimationClip, WrapMode) and the
 // Animator: nothing moves; which clip plays, its speed and time, and the Animator's parameters are values.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,7 +26,7 @@ namespace UnityEngine
 		public bool enabled { get; set; }
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		private List<AnimationState> stateList = new List<AnimationState>();
 		private int stateOwner;
@@ -92,8 +91,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying => states.Exists(s => s.enabled);
-
-		public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
 	}
 
 	public class Animator : Behaviour
