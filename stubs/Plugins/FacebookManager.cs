@@ -23,7 +23,7 @@ public static class FacebookManager {
 
 	public static void ShareSheet(string link, string text, ShareDialogMode mode, FacebookUtils.FacebookCallback responseCallback = null, string imagesPath = null) {
 		shareCount++;
-			lastText = text;
+		lastText = text;
 		lastImagePath = imagesPath;
 		long imageSize = (imagesPath != null && File.Exists(imagesPath)) ? new FileInfo(imagesPath).Length : 0;
 		Debug.Log("[facebook] share (" + mode + "): " + link + " | " + text + " | image " + imagesPath + " (" + imageSize + " bytes)");
