@@ -292,7 +292,7 @@ public class JobTests
 			game.Execute(line);
 		var classes = typeof(GameManager).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract);
 		var present = Engine.AllObjects.SelectMany(o => o.GetComponents<MonoBehaviour>()).Select(c => c.GetType()).ToHashSet();
-		Assert.Empty(classes.Where(t => !present.Contains(t)));
+		Assert.DoesNotContain(classes, t => !present.Contains(t));
 		Assert.Equal(0, Engine.ExceptionCount);
 		SetMenuColorOnTextMesh title = Engine.AllObjects.Select(o => o.GetComponent<SetMenuColorOnTextMesh>()).First(c => c != null);
 		Assert.True(title.GetComponent<TextMesh>().color == title.menuTextsMaterial.color);
