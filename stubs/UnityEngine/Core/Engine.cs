@@ -142,7 +142,6 @@ namespace UnityEngine
 			ResumeEndOfFrameCoroutines();
 			inEndOfFrame = false;
 			RunDestroys();
-			Input.EndFrame();
 		}
 
 		// ---- the world ----
