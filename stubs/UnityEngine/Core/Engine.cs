@@ -417,9 +417,6 @@ namespace UnityEngine
 					co.wait = Coroutine.Wait.EndOfFrame;
 					co.resumeFrame = inEndOfFrame ? Time.frameCount + 1 : Time.frameCount;
 					break;
-				case WaitForFixedUpdate _:
-					co.wait = Coroutine.Wait.FixedUpdate;
-					break;
 				case Coroutine other:
 					co.wait = Coroutine.Wait.Coroutine;
 					co.waitingFor = other;
@@ -459,21 +456,15 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done || co.owner.destroyed);
 		}
 
-		private static void ResumeWaiting(Coroutine.Wait wait)
+		private static void ResumeEndOfFrameCoroutines()
 		{
 			int count = coroutines.Count;
 			for (int i = 0; i < count; i++)
 			{
 				Coroutine co = coroutines[i];
-				bool due = wait == Coroutine.Wait.FixedUpdate || Time.frameCount >= co.resumeFrame;
-				if (!co.done && !co.owner.destroyed && co.wait == wait && due)
+				if (!co.done && !co.owner.destroyed && co.wait == Coroutine.Wait.EndOfFrame && Time.frameCount >= co.resumeFrame)
 					Step(co);
 			}
-		}
-
-		private static void ResumeEndOfFrameCoroutines()
-		{
-			ResumeWaiting(Coroutine.Wait.EndOfFrame);
 			coroutines.RemoveAll(co => co.done || co.owner.destroyed);
 		}
 
@@ -581,7 +572,6 @@ namespace UnityEngine
 		{
 			CallEach(fixedUpdaters, s => s.FixedUpdate);
 			PhysicsStep();
-			ResumeWaiting(Coroutine.Wait.FixedUpdate);
 		}
 
 		/// <summary>Moves non-kinematic rigidbodies by their velocity, then finds the overlapping pairs of

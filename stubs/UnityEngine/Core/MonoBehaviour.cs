@@ -46,13 +46,10 @@ namespace UnityEngine
 	/// <summary>Resumes a coroutine at the end of the frame, after LateUpdate.</summary>
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	/// <summary>Resumes a coroutine after the next fixed physics step.</summary>
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	/// <summary>A running coroutine; yielding one waits until it has finished.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { NextFrame, Seconds, EndOfFrame, FixedUpdate, Coroutine }
+		internal enum Wait { NextFrame, Seconds, EndOfFrame, Coroutine }
 
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
