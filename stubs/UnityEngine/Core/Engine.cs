@@ -576,8 +576,8 @@ namespace UnityEngine
 
 		/// <summary>Moves non-kinematic rigidbodies by their velocity, then finds the overlapping pairs of
 		/// enabled colliders on active objects (at least one with a rigidbody, not both on the same one) and
-		/// sends OnTriggerEnter/Stay/Exit (when one is a trigger) or OnCollisionEnter (when they start to
-		/// touch and neither is a trigger).</summary>
+		/// sends OnTriggerEnter/Stay (when one is a trigger) or OnCollisionEnter (when they start to touch
+		/// and neither is a trigger).</summary>
 		private static void PhysicsStep()
 		{
 			float step = Time.fixedDeltaTime;
@@ -621,10 +621,6 @@ namespace UnityEngine
 						stayed.Add(contact);
 				}
 			}
-			List<Contact> exited = new List<Contact>();
-			foreach (KeyValuePair<long, Contact> old in contacts)
-				if (old.Value.trigger && !now.ContainsKey(old.Key) && IsLive(old.Value.a) && IsLive(old.Value.b))
-					exited.Add(old.Value);
 			contacts = now;
 
 			foreach (Contact c in entered)
@@ -636,8 +632,6 @@ namespace UnityEngine
 			}
 			foreach (Contact c in stayed)
 				SendTrigger(c, "OnTriggerStay");
-			foreach (Contact c in exited)
-				SendTrigger(c, "OnTriggerExit");
 		}
 
 		private static bool IsLive(Collider c) => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;
