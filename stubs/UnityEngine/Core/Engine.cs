@@ -40,10 +40,18 @@ namespace UnityEngine
 			public double due;
 		}
 
-		private class Contact
+		private struct Contact
 		{
 			public Collider a, b;
 			public bool trigger;
+		}
+
+		// A live collider as one physics step sees it.
+		private struct Box
+		{
+			public Collider collider;
+			public Bounds bounds;
+			public Rigidbody body;
 		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -59,6 +67,12 @@ namespace UnityEngine
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
 		private static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
+		// Kept between physics steps so that a step allocates nothing: the last step's contacts (swapped with
+		// contacts each step), the live boxes, and the pairs that start or keep touching.
+		private static Dictionary<long, Contact> previousContacts = new Dictionary<long, Contact>();
+		private static readonly List<Box> boxes = new List<Box>();
+		private static readonly List<Contact> entered = new List<Contact>();
+		private static readonly List<Contact> stayed = new List<Contact>();
 
 		private static bool loaded;
 		private static bool inEndOfFrame;
@@ -89,6 +103,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			pendingDestroys.Clear();
 			contacts.Clear();
+			previousContacts.Clear();
 			loaded = false;
 			inEndOfFrame = false;
 			fixedAccumulator = 0;
@@ -581,47 +596,43 @@ namespace UnityEngine
 		private static void PhysicsStep()
 		{
 			float step = Time.fixedDeltaTime;
-			foreach (Rigidbody rb in rigidbodies.ToArray())
+			foreach (Rigidbody rb in rigidbodies)
 				if (!rb.destroyed && !rb.isKinematic && rb.gameObject.activeInHierarchy && rb.velocity.sqrMagnitude > 0f)
 					rb.transform.position += rb.velocity * step;
 
-			List<Collider> active = new List<Collider>();
-			List<Bounds> boxes = new List<Bounds>();
-			List<Rigidbody> bodies = new List<Rigidbody>();
+			boxes.Clear();
 			foreach (Collider c in colliders)
-			{
-				if (c.destroyed || !c.enabled || !c.gameObject.activeInHierarchy)
-					continue;
-				active.Add(c);
-				boxes.Add(c.bounds);
-				bodies.Add(c.attachedRigidbody);
-			}
+				if (IsLive(c))
+					boxes.Add(new Box { collider = c, bounds = c.bounds, body = c.attachedRigidbody });
 
-			Dictionary<long, Contact> now = new Dictionary<long, Contact>();
-			List<Contact> entered = new List<Contact>();
-			List<Contact> stayed = new List<Contact>();
-			for (int i = 0; i < active.Count; i++)
+			Dictionary<long, Contact> before = contacts;
+			contacts = previousContacts;
+			previousContacts = before;
+			contacts.Clear();
+			entered.Clear();
+			stayed.Clear();
+			for (int i = 0; i < boxes.Count; i++)
 			{
-				for (int j = i + 1; j < active.Count; j++)
+				for (int j = i + 1; j < boxes.Count; j++)
 				{
-					if (bodies[i] == null && bodies[j] == null)
+					Box p = boxes[i], q = boxes[j];
+					if (p.body == null && q.body == null)
 						continue;
-					if (ReferenceEquals(bodies[i], bodies[j]))
+					if (ReferenceEquals(p.body, q.body))
 						continue;
-					if (!boxes[i].Overlaps(boxes[j]))
+					if (!p.bounds.Overlaps(q.bounds))
 						continue;
-					Collider a = active[i], b = active[j];
+					Collider a = p.collider, b = q.collider;
 					long key = PairKey(a, b);
 					bool trigger = a.isTrigger || b.isTrigger;
 					Contact contact = new Contact { a = a, b = b, trigger = trigger };
-					now[key] = contact;
-					if (!contacts.TryGetValue(key, out Contact before) || before.trigger != trigger)
+					contacts[key] = contact;
+					if (!before.TryGetValue(key, out Contact last) || last.trigger != trigger)
 						entered.Add(contact);
 					else if (trigger)
 						stayed.Add(contact);
 				}
 			}
-			contacts = now;
 
 			foreach (Contact c in entered)
 			{
@@ -634,7 +645,8 @@ namespace UnityEngine
 				SendTrigger(c, "OnTriggerStay");
 		}
 
-		private static bool IsLive(Collider c) => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;
+		/// <summary>An enabled collider on an active object, as physics steps and raycasts see them.</summary>
+		internal static bool IsLive(Collider c) => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;
 
 		private static long PairKey(Collider a, Collider b)
 		{

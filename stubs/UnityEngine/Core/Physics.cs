@@ -166,7 +166,7 @@ namespace UnityEngine
 			float nearestDistance = float.PositiveInfinity;
 			foreach (Collider c in Engine.colliders)
 			{
-				if (c.destroyed || !c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if (!Engine.IsLive(c) || (layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				float d = c.bounds.RayDistance(origin, dir, maxDistance);
 				if (d >= 0f && d < nearestDistance)
