@@ -13,7 +13,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		private static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "eyes-game");
+		// The folder persistentDataPath names, read as it is (PlayerPrefs reads it on every access).
+		internal static string persistentDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "eyes-game");
 
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static int targetFrameRate { get; set; } = -1;
@@ -26,10 +27,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				Directory.CreateDirectory(dataPath);
-				return dataPath;
+				Directory.CreateDirectory(persistentDataFolder);
+				return persistentDataFolder;
 			}
-			set { dataPath = value; }
+			set { persistentDataFolder = value; }
 		}
 
 		public static void OpenURL(string url)

@@ -32,7 +32,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				string folder = Application.persistentDataPath;
+				string folder = Application.persistentDataFolder;
 				if (store == null || folder != loadedFrom)
 				{
 					loadedFrom = folder;
