@@ -43,7 +43,6 @@ namespace UnityEngine
 			public MethodInfo parameterless;
 			public readonly List<MethodInfo> oneParameter = new List<MethodInfo>();
 			public readonly List<ParameterInfo> parameters = new List<ParameterInfo>();
-			public bool any;
 		}
 
 		/// <summary>The script's methods of that name, from the class itself up to (not including) MonoBehaviour.</summary>
@@ -66,7 +65,6 @@ namespace UnityEngine
 						methods.oneParameter.Add(m);
 						methods.parameters.Add(ps[0]);
 					}
-					methods.any = true;
 				}
 			}
 			return byName[name] = methods;
@@ -82,8 +80,6 @@ namespace UnityEngine
 			Methods methods = Named(name);
 			method = null;
 			args = null;
-			if (!methods.any)
-				return false;
 			if (value != null)
 			{
 				for (int i = 0; i < methods.oneParameter.Count; i++)
