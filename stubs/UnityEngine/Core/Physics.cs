@@ -45,13 +45,8 @@ namespace UnityEngine
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			switch (mode)
-			{
-				case ForceMode.Impulse: velocity += force / mass; break;
-			}
-		}
+		/// <summary>An impulse (the one mode here): the velocity changes by force / mass.</summary>
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += force / mass; }
 	}
 
 	public struct Ray

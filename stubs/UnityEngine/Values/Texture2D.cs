@@ -18,13 +18,11 @@ namespace UnityEngine
 	{
 		private readonly byte[] rgba;
 
-		public TextureFormat format { get; }
-
+		/// <summary>An RGB24 texture (the one format here): its pixels are opaque.</summary>
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
 		{
 			this.width = width;
 			this.height = height;
-			format = textureFormat;
 			rgba = new byte[width * height * 4];
 		}
 
@@ -36,7 +34,7 @@ namespace UnityEngine
 			rgba[i] = ToByte(color.r);
 			rgba[i + 1] = ToByte(color.g);
 			rgba[i + 2] = ToByte(color.b);
-			rgba[i + 3] = format == TextureFormat.RGB24 ? (byte)255 : ToByte(color.a);
+			rgba[i + 3] = 255;
 		}
 
 		/// <summary>Copies the screen rectangle to (destX, destY); nothing is drawn here, so the screen is black.</summary>
@@ -51,21 +49,18 @@ namespace UnityEngine
 		/// <summary>Would upload the pixels to the graphics card; the pixels are already where readers look.</summary>
 		public void Apply() { }
 
-		public byte[] EncodeToJPG(int quality = 75) => Encode(SKEncodedImageFormat.Jpeg, quality);
-
-		private byte[] Encode(SKEncodedImageFormat imageFormat, int quality)
+		public byte[] EncodeToJPG(int quality = 75)
 		{
 			// Image rows run top-down, texture rows bottom-up.
 			int row = width * 4;
 			byte[] flipped = new byte[rgba.Length];
 			for (int y = 0; y < height; y++)
 				Buffer.BlockCopy(rgba, (height - 1 - y) * row, flipped, y * row, row);
-			SKAlphaType alpha = format == TextureFormat.RGB24 ? SKAlphaType.Opaque : SKAlphaType.Unpremul;
-			using (SKBitmap bitmap = new SKBitmap(new SKImageInfo(width, height, SKColorType.Rgba8888, alpha)))
+			using (SKBitmap bitmap = new SKBitmap(new SKImageInfo(width, height, SKColorType.Rgba8888, SKAlphaType.Opaque)))
 			{
 				Marshal.Copy(flipped, 0, bitmap.GetPixels(), flipped.Length);
 				using (SKImage image = SKImage.FromBitmap(bitmap))
-				using (SKData data = image.Encode(imageFormat, quality))
+				using (SKData data = image.Encode(SKEncodedImageFormat.Jpeg, quality))
 					return data.ToArray();
 			}
 		}
