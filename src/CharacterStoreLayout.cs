@@ -27,10 +27,9 @@ public class CharacterStoreLayout : MonoBehaviour {
 			PlayerPrefs.SetInt("Coins", coins - price);
 			PlayerPrefs.SetInt("VisualUnlocked" + index, 1);
 			PlayerPrefs.Save();
-			unlocked = true;
 		}
 
-		if (unlocked && select) {
+		if (select) {
 			PlayerPrefs.SetInt("SelectedPlayerVisual", index);
 			PlayerPrefs.Save();
 
