@@ -52,19 +52,17 @@ namespace UnityEngine
 		public string lastPlayed { get; private set; }
 
 		/// <summary>The state of that clip; one (with a default clip) is made if the clip was never added.</summary>
-		public AnimationState this[string name]
-		{
-			get
-			{
-				AnimationState s = states.Find(st => st.name == name);
-				return s ?? AddState(new AnimationClip { name = name }, name);
-			}
-		}
+		public AnimationState this[string name] => State(name, null);
 
-		private AnimationState AddState(AnimationClip clip, string name)
+		// The state of that name, made with the clip (or a default clip of that name) when there is none.
+		private AnimationState State(string name, AnimationClip clip)
 		{
-			AnimationState s = new AnimationState { name = name, clip = clip };
-			states.Add(s);
+			AnimationState s = states.Find(st => st.name == name);
+			if (s == null)
+			{
+				s = new AnimationState { name = name, clip = clip ?? new AnimationClip { name = name } };
+				states.Add(s);
+			}
 			return s;
 		}
 
@@ -81,7 +79,7 @@ namespace UnityEngine
 
 		private bool Play(string animation, AnimationClip defaultClip)
 		{
-			AnimationState played = states.Find(st => st.name == animation) ?? AddState(defaultClip ?? new AnimationClip { name = animation }, animation);
+			AnimationState played = State(animation, defaultClip);
 			foreach (AnimationState s in states)
 			{
 				s.enabled = s == played;
