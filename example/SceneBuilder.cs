@@ -547,7 +547,7 @@ public class SceneBuilder
 		gifts[4] = Gift(4, over, "ShareGift", "Share for 20 coins", b => gm.OnClickShare(20));
 		gifts[5] = Gift(5, over, "GiftOk", "", b => gifts[5].DeactivateButton());
 		go.giftCoinsText = gifts[5].transform.Find("Label").GetComponent<TextMesh>();
-		gifts[6] = Gift(6, over, "BuyThisEye", "Buy!", b => gifts[6].GetComponent<GiftEyeController>().BuyThisEye());
+		gifts[6] = Gift(6, over, "BuyThisEye", "Buy!", b => { gifts[6].GetComponent<GiftEyeController>().BuyThisEye(); go.UpdateCoins(); });
 		GiftEye(gifts[6], giftPool, hiddenEye, true);
 		foreach (GiftButtonController g in gifts)
 			g.gameObject.SetActive(false);

@@ -66,6 +66,24 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void BuyingTheOfferedEyeShowsTheCoinsLeftInTheBox()
+	{
+		GameHost game = Played();
+		game.Round();
+		PlayerPrefs.SetInt("Coins", SceneBuilder.CharacterPrices[4] + 7);
+		GameManager.s_gameOverCounter = 9;
+		Assert.Equal(2, Gift(game));
+		Assert.True(game.Until(() => game.GameOverLayout.gifts[2].transform.localPosition.y > -1, 3f));
+		game.Tap("GiftEye");
+		game.Wait(1f);
+		int eye = game.GameOverLayout.gifts[6].GetComponent<GiftEyeController>().eyeIndex;
+		Assert.True(game.Tap("BuyThisEye"));
+		Assert.Equal(eye, PlayerPrefs.GetInt("SelectedPlayerVisual"));
+		Assert.Equal(PlayerPrefs.GetInt("Coins").ToString(), game.GameOverLayout.coinController.coinsText.text);
+		Assert.NotEqual(SceneBuilder.CharacterPrices[4] + 7, PlayerPrefs.GetInt("Coins"));
+	}
+
+	[Fact]
 	public void GameColoursKeepTheSidesApart()
 	{
 		GameHost game = Game();
