@@ -107,6 +107,8 @@ public class GameHost : SceneBuilder
 				HUDController.textsToLocalize[0].text, HUDController.coinsNumber.text, HUDController.textsToLocalize[1].text, HUDController.scoreNumber.text,
 				Players[0]._eye.name, Players[0].transform.position.x, Players[1].transform.position.x, GameLayout.bestScoreMark1.position.z,
 				GameLayout.scoreMark1.GetComponent<TextMesh>().text, GameLayout.scoreMark1.position.z, GameManager.colIndexes[0], GameManager.colIndexes[1]);
+		if (GameManager.gameState == GameState.InGame)
+			text += Ahead(Players[0]) + Ahead(Players[1]);
 		TutorialController t = TutorialController;
 		if (t.playingTutorial)
 			text += "\ntutorial: " + (Shown(t.letsGo) ? t.letsGoTextMesh.text : Shown(t.energyBar) ? t.energyBarTextMesh.text
@@ -121,6 +123,26 @@ public class GameHost : SceneBuilder
 		if (CoinStoreLayout.isActiveAndEnabled)
 			text += "\npacks: " + string.Join("  ", CoinStoreLayout.coinsTexts.Select((m, i) => ("Pack" + (i + 1) + " " + m.text + " coins " + CoinStoreLayout.priceTexts[i].text).Trim()));
 		return text;
+	}
+
+	/// <summary>
+	/// What lies on the track ahead of an eye, on its half, up to the far edge of the frame, nearest first: each
+	/// obstacle not burst and each coin with its lane (the centre slot or the wall) and the gap from the eye's
+	/// front to it (0 once alongside), an obstacle with its size across and along the track.
+	/// </summary>
+	string Ahead(PlayerController eye)
+	{
+		Bounds e = eye.GetComponentInChildren<Collider>().bounds;
+		float centre = GameManager.borderSize + GameManager.playerSize * 0.5f, wall = GameManager.frameSize.x * 0.5f - centre;
+		Transform track = GameLayout.obstacleParent.transform;
+		var things = track.GetComponentsInChildren<ObstacleController>().Where(o => !o.isDead).Select(o => (box: o.GetComponent<Collider>().bounds, coin: false))
+			.Concat(track.GetComponentsInChildren<CoinController>().Select(c => (box: c.GetComponent<Collider>().bounds, coin: true)))
+			.Where(t => t.box.center.x < 0 == eye.isLeft && t.box.max.z > -GameManager.frameSize.y * 0.5f && t.box.min.z < e.max.z)
+			.OrderByDescending(t => t.box.max.z)
+			.Select(t => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2:0.0}{3}", t.coin ? "coin" : "obstacle",
+				Math.Abs(Math.Abs(t.box.center.x) - centre) < Math.Abs(Math.Abs(t.box.center.x) - wall) ? "centre" : "wall", Math.Max(0, e.min.z - t.box.max.z),
+				t.coin ? "" : string.Format(CultureInfo.InvariantCulture, " size {0:0.0}x{1:0.0}", t.box.size.x, t.box.size.z))).ToList();
+		return "\nahead " + (eye.isLeft ? "left" : "right") + ": " + (things.Count > 0 ? string.Join(", ", things) : "clear");
 	}
 
 	/// <summary>Runs one command line; false on quit.</summary>
