@@ -103,12 +103,13 @@ public class GameHost : SceneBuilder
 			PlayerPrefs.GetInt("SelectedPlayerVisual", 0), unlocked, (PlayerPrefs.GetInt("SoundEnabled", 1) == 1 ? "on" : "off") + " (volume " + AudioListener.volume + ")");
 		text += "\nbuttons: " + string.Join(" ", Buttons.Where(b => b != null && b.gameObject.activeInHierarchy).Select(b => b.name));
 		if (GameManager.gameState == GameState.InGame)
+		{
 			text += string.Format(inv, "\nhud: {0} {1}  {2} {3}\ntrack: eyes {4} at x {5:0.0} and {6:0.0}, best mark z {7:0.0}, score mark \"{8}\" z {9:0.0}, colours {10} {11}",
 				HUDController.textsToLocalize[0].text, HUDController.coinsNumber.text, HUDController.textsToLocalize[1].text, HUDController.scoreNumber.text,
 				Players[0]._eye.name, Players[0].transform.position.x, Players[1].transform.position.x, GameLayout.bestScoreMark1.position.z,
 				GameLayout.scoreMark1.GetComponent<TextMesh>().text, GameLayout.scoreMark1.position.z, GameManager.colIndexes[0], GameManager.colIndexes[1]);
-		if (GameManager.gameState == GameState.InGame)
 			text += Ahead(Players[0]) + Ahead(Players[1]);
+		}
 		TutorialController t = TutorialController;
 		if (t.playingTutorial)
 			text += "\ntutorial: " + (Shown(t.letsGo) ? t.letsGoTextMesh.text : Shown(t.energyBar) ? t.energyBarTextMesh.text
