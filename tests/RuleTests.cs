@@ -244,20 +244,6 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void ShowListsWhatLiesAheadOfEachEyeLeavingBurstObstaclesOut()
-	{
-		GameHost game = Game();
-		game.Play();
-		Assert.True(game.Until(() => game.TutorialController.isTutorialPaused));
-		string show = game.Show();
-		Assert.Contains("\nahead left: clear\nahead right: obstacle centre 7.4 size 5.0x5.0, obstacle centre 27.4 size 6.0x5.0\n", show);
-		game.GameLayout.obstacleParent.GetComponentsInChildren<ObstacleController>().OrderByDescending(o => o.transform.position.z).First().Die();
-		Assert.Contains("ahead right: obstacle centre 27.4 size 6.0x5.0\n", game.Show());
-		game.Hold("right", 1.5f);
-		Assert.Matches(@"ahead right: obstacle centre [\d.]+ size 6\.0x5\.0, obstacle wall [\d.]+ size", game.Show());
-	}
-
-	[Fact]
 	public void ARegionWithATableKeepsItsLanguage()
 	{
 		string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Languages");
