@@ -615,6 +615,10 @@ public class GameManager : MonoBehaviour {
 				spriteMaterials[i].color = color;
 				textMaterials[i].color = color;
 			}
+			meshMaterials[3].color = meshMaterials [0].color;
+			meshMaterials[4].color = meshMaterials [1].color;
+			meshMaterials [3].SetColor ("_FillColor", meshMaterials [1].color);
+			meshMaterials [4].SetColor ("_FillColor", meshMaterials [0].color);
 			if (hudController) { hudController.UpdateTextColors (); }
 			yield return new WaitForEndOfFrame ();
 		}

@@ -129,6 +129,10 @@ public class JobTests
 		Assert.True(game.Until(() => GameManager.score >= 20, 60f, dodge: true));
 		game.Wait(0.1f);
 		Assert.NotEqual(colours[1], game.GameManager.colIndexes[1]);
+		// The eyes' materials follow the sides as the colours change gradually.
+		Material[] m = game.GameManager.meshMaterials;
+		Assert.True(game.Until(() => m[1].color == game.GameManager.gameColors[game.GameManager.colIndexes[1]], 10f, dodge: true));
+		Assert.True(m[4].color == m[1].color && m[3].GetColor("_FillColor") == m[1].color);
 	}
 
 	[Fact]
