@@ -23,14 +23,13 @@ public class HUDController : MonoBehaviour {
     public float hudTextsDefaultSize;
     public Vector3[] hudTextIpadOffsets;
 
-    private static bool s_languageApplied = false;
+    private bool s_languageApplied = false;
 
     void Awake() {
         bool useDefaultFont         = LocalizationManager.Instance.UseDefaultFont;
         float defaultFontScale      = LocalizationManager.Instance.DefaultFontScale;
 
-        // The flag is static, so only the first instance localizes and fills textMats; later
-        // instances have textMats null, and UpdateTextColors would fail on them.
+        // The flag is per instance, so each new HUD localizes its own texts and fills textMats once.
         if (!s_languageApplied) {
             Font arial                                  = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
             Dictionary<string, string> languageDictionary = LocalizationManager.Instance.LanguageDictionary();

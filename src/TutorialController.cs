@@ -48,10 +48,9 @@ public class TutorialController : MonoBehaviour {
     private float[] defaultVolumes;
     
     /// <summary>
-    /// Static so the font swap and scale run once per app session; scaling again on a later
-    /// instance would shrink or grow the labels a second time.
+    /// Per instance, so each new tutorial's own labels get the font swap and scale once.
     /// </summary>
-    private static bool s_languageApplied = false;
+    private bool s_languageApplied = false;
 
     void Awake() {
         if (!s_languageApplied) {

@@ -286,6 +286,11 @@ public class JobTests
 		Assert.False(LocalizationManager.Instance.UseDefaultFont);
 		game.Wait(0.2f);
 		Assert.Equal("LET'S GO!", game.TutorialController.letsGoTextMesh.text);
+		// The scene loaded again in the same run: its new HUD is localized and coloured too.
+		game = GameHost.Start(Application.persistentDataPath, Fresh.Log);
+		game.Wait(0.2f);
+		Assert.Equal("COINS", game.HUDController.textsToLocalize[0].text);
+		Assert.Equal(0, Engine.ExceptionCount);
 	}
 
 	[Fact]
