@@ -109,8 +109,6 @@ public class HeyzapManager : MonoBehaviour {
     }
 
     public static void FetchRewarded() {
-        if (PlayerPrefs.GetInt("AdsRemoved", 0) == 1)
-            return;
         Heyzap.HZIncentivizedAd.Fetch();
     }
 

@@ -276,6 +276,11 @@ public class JobTests
 		game.Round(button: "Again");
 		Assert.Equal(1, HZInterstitialAd.shownCount);
 		Assert.True(HZBannerAd.isShowing);
+		// With ads removed the rewarded video is still fetched on its slot of the cycle.
+		PlayerPrefs.SetInt("AdsRemoved", 1);
+		GameManager.s_gameOverCounter = 1;
+		game.Round(button: "Again");
+		Assert.True(HZIncentivizedAd.IsAvailable());
 	}
 
 	[Fact]
