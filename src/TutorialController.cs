@@ -87,8 +87,8 @@ public class TutorialController : MonoBehaviour {
             energyBarTextMesh.text = LanguageDictionary["KEEP EYES TOGETHER TO BOOST"];
         }
 
-        // Captured once here; these volumes are read in Start only, so a change made afterwards is
-        // not recorded.
+        // Captured once here as the volumes a tutorial pause eases back to; a change made afterwards
+        // is not recorded.
         defaultVolumes = new float[muteOnPause.Length];
 		for(int i = 0; i < muteOnPause.Length; ++i){
 			defaultVolumes[i] = muteOnPause[i].volume;
@@ -126,13 +126,13 @@ public class TutorialController : MonoBehaviour {
             if(isTutorialPaused){
                 for(int i = 0; i < muteOnPause.Length; ++i){
     				// Eases toward silence each frame; at 5 per second the volume falls to about a
-    				// third after roughly a fifth of a second. The resume branch eases toward 1,
-    				// not back to the stored default volumes.
+    				// third after roughly a fifth of a second. The resume branch eases back to the
+    				// stored default volumes.
     				muteOnPause[i].volume = Mathf.Lerp(muteOnPause[i].volume, 0, Time.deltaTime * 5);
     			}
             }else{
                 for(int i = 0; i < muteOnPause.Length; ++i){
-    				muteOnPause[i].volume = Mathf.Lerp(muteOnPause[i].volume, 1, Time.deltaTime * 5);
+    				muteOnPause[i].volume = Mathf.Lerp(muteOnPause[i].volume, defaultVolumes[i], Time.deltaTime * 5);
     			}
             }
         }
