@@ -315,6 +315,7 @@ public class GameLayout : MonoBehaviour {
 			if(!didEndGame){
 				ExitEnergyFullMode ();
 				ExitEnergyCoolDown ();
+				didEndGame = true;
 			}
 
 			inGameMusic.volume = Mathf.Lerp (inGameMusic.volume,0f,Time.deltaTime * 1.5f);
