@@ -158,8 +158,8 @@ public class MenuController : MonoBehaviour {
     }
 
     void ResizeMenuForSomeDevices () {
-        // Scale is divided by aspect × 1.779, so a 16:9 screen (aspect about 1.778) keeps roughly
-        // its size.
+        // Scale is divided by aspect × 1.779, as GameManager divides the game's sizes, so a 9:16
+        // portrait screen (aspect about 0.5625) keeps roughly its size.
         transform.localScale /= Camera.main.aspect * 1.779f;
     }
 }
