@@ -38,7 +38,7 @@ public class ButtonController : MonoBehaviour {
 				targetPosition = originalPosition + Vector3.up * InputManager.gyroAcceleration.y * buttonPressOffset * 2;
 		}
 		
-		if(speed.sqrMagnitude > 0.001f || (buttonContent.position - targetPosition).sqrMagnitude > 0.001f) {
+		if(speed.sqrMagnitude > 0.001f || (buttonContent.localPosition - targetPosition).sqrMagnitude > 0.001f) {
 			// The random factor desyncs buttons slightly. The step is clamped to maxSpeed per
 			// second; at 60 fps and a maxSpeed of 60, that is 1 unit per frame.
 			speed.y = Mathf.SmoothStep(speed.y, targetPosition.y - buttonContent.localPosition.y, animSpeed * Random.Range(0.7f, 1.3f) * Time.deltaTime);
