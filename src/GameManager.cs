@@ -471,6 +471,7 @@ public class GameManager : MonoBehaviour {
         screenTexture.Apply();
 
         byte[] dataToSave = screenTexture.EncodeToJPG();
+        Destroy(screenTexture);
 
         imgPath = System.IO.Path.Combine(Application.persistentDataPath, "tmpscr.jpg");
         File.WriteAllBytes(imgPath, dataToSave);
