@@ -33,7 +33,7 @@ public class CoinController : MonoBehaviour {
 
 		if (Mathf.Abs(characterPos.x - coinCenter.x) < reachX && Mathf.Abs(characterPos.z - coinCenter.z) < reachZ) {
 			GameManager.coins++;
-			GetComponent<MovableObjectController>().ReturnToPoolBitchNegga();
+			GetComponent<MovableObjectController>().ReturnToPool();
 		}
 	}
 }

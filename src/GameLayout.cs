@@ -451,7 +451,7 @@ public class GameLayout : MonoBehaviour {
 				// Big obstacles are returned to the pool and redrawn until a smaller one comes up,
 				// so the best-score mark has room.
 				while(spawnedObstacle.GetComponent<ObstacleController>().size == ObstacleSize.Big){
-					spawnedObstacle.GetComponent<MovableObjectController>().ReturnToPoolBitchNegga();
+					spawnedObstacle.GetComponent<MovableObjectController>().ReturnToPool();
 					spawnedObstacle = obstaclesPoolLeft.GetRandomTransform ();
 				}
 

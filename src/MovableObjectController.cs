@@ -46,7 +46,7 @@ public class MovableObjectController : MonoBehaviour {
         if (didStartDisappearing) {
             // Returned only after returnDelay seconds have passed since the jump.
             if (returnDelayTimer > returnDelay) {
-                ReturnToPoolBitchNegga ();
+                ReturnToPool ();
             } else {
                 returnDelayTimer += Time.deltaTime;
             }
@@ -57,18 +57,18 @@ public class MovableObjectController : MonoBehaviour {
             // Coins that overlap an obstacle are removed so coins and obstacles never share a
             // spot.
             if (transform.tag == "Coin") {
-                ReturnToPoolBitchNegga ();
+                ReturnToPool ();
             }
         }
     }
     void OnTriggerStay (Collider col) {
         if (LayerMask.LayerToName(col.gameObject.layer) == "Obstacle") {
             if (transform.tag == "Coin") {
-                ReturnToPoolBitchNegga ();
+                ReturnToPool ();
             }
         }
     }
-    public void ReturnToPoolBitchNegga () {
+    public void ReturnToPool () {
         // A high-score label riding on this object is detached and hidden first, so it is not
         // pooled with it.
         Transform highScoreText = transform.FindChild("HighScoreTexts");

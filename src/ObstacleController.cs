@@ -73,7 +73,7 @@ public class ObstacleController : MonoBehaviour {
             if (transform.position.z >= obstacleReturner.position.z) {
                 // Cleared before returning so the object is not handed back to the pool twice.
                 removedFromPool = false;
-                GetComponent<MovableObjectController>().ReturnToPoolBitchNegga ();
+                GetComponent<MovableObjectController>().ReturnToPool ();
             }
         }
     }

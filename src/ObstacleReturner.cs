@@ -23,7 +23,7 @@ public class ObstacleReturner : MonoBehaviour {
     void OnTriggerEnter (Collider col) {
         if (LayerMask.LayerToName(col.gameObject.layer) == "Obstacle") {
             if (col.transform.GetComponent<MovableObjectController>() != null) {
-                col.transform.GetComponent<MovableObjectController>().ReturnToPoolBitchNegga ();
+                col.transform.GetComponent<MovableObjectController>().ReturnToPool ();
             }
         }
     }
