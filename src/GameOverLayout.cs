@@ -39,7 +39,7 @@ public class GameOverLayout : MonoBehaviour {
 
     public float giftDelay = 0.5f;
 
-    private bool s_languageApplied;
+    private bool languageApplied;
 
     public AudioSource fxAudio;
     public AudioClip giftCoinsAudio;
@@ -54,9 +54,9 @@ public class GameOverLayout : MonoBehaviour {
     private bool eyeWasUnlockableLastTime;
 
     void Awake() {
-        // s_languageApplied is an instance field here, so each new instance localizes its gift
-        // texts again in its own Awake.
-        if (!s_languageApplied) {
+        // The flag is per instance, so each new instance localizes its gift texts again in its own
+        // Awake.
+        if (!languageApplied) {
             Font arial                                          = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
             Dictionary<string, string>  languageDictionary      = LocalizationManager.Instance.LanguageDictionary();
             bool                        useDefaultFont          = LocalizationManager.Instance.UseDefaultFont;
@@ -143,7 +143,7 @@ public class GameOverLayout : MonoBehaviour {
                 giftCoinsText.GetComponent<MeshRenderer>().material = arial.material;
             }
 
-            s_languageApplied = true;
+            languageApplied = true;
         }
     }
 

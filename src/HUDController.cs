@@ -23,14 +23,14 @@ public class HUDController : MonoBehaviour {
     public float hudTextsDefaultSize;
     public Vector3[] hudTextIpadOffsets;
 
-    private bool s_languageApplied = false;
+    private bool languageApplied = false;
 
     void Awake() {
         bool useDefaultFont         = LocalizationManager.Instance.UseDefaultFont;
         float defaultFontScale      = LocalizationManager.Instance.DefaultFontScale;
 
         // The flag is per instance, so each new HUD localizes its own texts and fills textMats once.
-        if (!s_languageApplied) {
+        if (!languageApplied) {
             Font arial                                  = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
             Dictionary<string, string> languageDictionary = LocalizationManager.Instance.LanguageDictionary();
             for (int i = 0; i < textsToLocalize.Length; ++i) {
@@ -54,7 +54,7 @@ public class HUDController : MonoBehaviour {
 
             textMats = FindObjectOfType<GameManager>().textMaterials;
 
-            s_languageApplied = true;
+            languageApplied = true;
         }
         
 

@@ -50,10 +50,10 @@ public class TutorialController : MonoBehaviour {
     /// <summary>
     /// Per instance, so each new tutorial's own labels get the font swap and scale once.
     /// </summary>
-    private bool s_languageApplied = false;
+    private bool languageApplied = false;
 
     void Awake() {
-        if (!s_languageApplied) {
+        if (!languageApplied) {
             Font defaultFont = Resources.GetBuiltinResource(typeof(Font), "Arial.ttf") as Font;
             if (LocalizationManager.Instance.UseDefaultFont) {
                 float newFontScale = LocalizationManager.Instance.DefaultFontScale;
@@ -69,7 +69,7 @@ public class TutorialController : MonoBehaviour {
                 energyBarTextMesh.font = defaultFont;
                 energyBarTextMesh.fontSize = (int)(energyBarTextMesh.fontSize * newFontScale);
             }
-            s_languageApplied = true;
+            languageApplied = true;
         }
     }
 
