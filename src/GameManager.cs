@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour {
 			SetmenuColors ();
 		} else if (_gameState == GameState.MenuButtonsDisappear) {
 			if (MenuController.stateAfterDisappearing == GameState.PreGameBordersResize && !didChangeColorAfterGameOver) {
-				GameSide side = (GameSide)(rightMenuActive ? 1 : 0);
+				GameSide side = rightMenuActive ? GameSide.Right : GameSide.Left;
 				CalculateGameColors (side);
 				didChangeColorAfterGameOver = true;
 			}
@@ -608,9 +608,8 @@ public class GameManager : MonoBehaviour {
 		while(meshMaterials[0].color != gameColors[colIndexes[0]] || meshMaterials[1].color != gameColors[colIndexes[1]]){
 			for(int i = 0; i < 2; i++){
 				Color targetColor = Color.Lerp (meshMaterials [i].color, gameColors [colIndexes [i]], Time.deltaTime * colorChangeSpeed);
-				Color newColor = targetColor;
-				meshMaterials[i].color = newColor;
-				eyeMasks[i].color = newColor;					
+				meshMaterials[i].color = targetColor;
+				eyeMasks[i].color = targetColor;					
 				particleMaterials[i].color = targetColor + new Color(0.2f,0.2f,0.2f,0f);
 				Color color = targetColor - new Color(0.2f,0.2f,0.2f,0f);
 				spriteMaterials[i].color = color;
