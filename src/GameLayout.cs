@@ -385,16 +385,16 @@ public class GameLayout : MonoBehaviour {
 
 		Vector3 tempPos;
 
-		tempPos = bestScoreMark1.transform.localPosition;
+		tempPos = bestScoreMark1.localPosition;
 		// All marks are parked at local z 40 until SpawnObstacle places them.
-		bestScoreMark1.transform.localPosition = new Vector3(tempPos.x,tempPos.y,40);
-		tempPos = bestScoreMark2.transform.localPosition;
-		bestScoreMark2.transform.localPosition = new Vector3(tempPos.x,tempPos.y,40);
+		bestScoreMark1.localPosition = new Vector3(tempPos.x,tempPos.y,40);
+		tempPos = bestScoreMark2.localPosition;
+		bestScoreMark2.localPosition = new Vector3(tempPos.x,tempPos.y,40);
 
-		tempPos = scoreMark1.transform.localPosition;
-		scoreMark1.transform.localPosition = new Vector3(tempPos.x,tempPos.y,40);
-		tempPos = scoreMark2.transform.localPosition;
-		scoreMark2.transform.localPosition = new Vector3(tempPos.x,tempPos.y,40);
+		tempPos = scoreMark1.localPosition;
+		scoreMark1.localPosition = new Vector3(tempPos.x,tempPos.y,40);
+		tempPos = scoreMark2.localPosition;
+		scoreMark2.localPosition = new Vector3(tempPos.x,tempPos.y,40);
 
 		boostActivated = false;
 
@@ -495,9 +495,9 @@ public class GameLayout : MonoBehaviour {
 
 		// A 0.01 x nudge whose sign follows the same rule as the flag above.
 		if (isMiddle != isRight) {
-			spawnPosition += new Vector3 (1, 0, 0) * 0.01f;
+			spawnPosition += Vector3.right * 0.01f;
 		} else {
-			spawnPosition += new Vector3 (-1, 0, 0) * 0.01f;
+			spawnPosition += Vector3.left * 0.01f;
 		}
 
 		if (offsetTutorialLeft) {
