@@ -153,8 +153,7 @@ public class BordersLayout : MonoBehaviour {
 			for(int k = 0; k < bordersRight[i].childCount; k++) {
 				// reposition walls so that they are halfbordersize away from the edge of the screen
 				borderContentScale = bordersRight[i].GetChild(k).localPosition;
-				Vector3 contentScaleSide = bordersRight[i].GetChild(k).localScale;
-				borderContentScale.z = contentScaleSide.z * 0.5f;
+				borderContentScale.z = bordersRight[i].GetChild(k).localScale.z * 0.5f;
 				bordersRight[i].GetChild(k).localPosition = borderContentScale;
 
 				borderContentScale = bordersLeft[i].GetChild(k).localPosition;

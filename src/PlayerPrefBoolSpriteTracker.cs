@@ -13,7 +13,7 @@ public class PlayerPrefBoolSpriteTracker : MonoBehaviour {
 	void Update () {
 
 		// The setting is re-read every frame, so changes from elsewhere show without a callback.
-		turnedOn = PlayerPrefs.GetInt(trackerPref,defaultValue ? 1 : 0) == 1 ? true : false;
+		turnedOn = PlayerPrefs.GetInt(trackerPref,defaultValue ? 1 : 0) == 1;
 
 		if(onSpirte != null) {
 			onSpirte.SetActive(turnedOn);
