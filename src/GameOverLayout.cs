@@ -361,12 +361,12 @@ public class GameOverLayout : MonoBehaviour {
     /// </summary>
     int GetEyeToUnlock() {
         List<int> availableVisuals = new List<int>();
-        int k = PlayerPrefs.GetInt("Coins", 0);
+        int coins = PlayerPrefs.GetInt("Coins", 0);
 
         for (int i = 0; i < 24; ++i) {
             if (i == 0 || i == 20 || i == 23)
                 continue;
-            if (k >= PlayerPrefs.GetInt("VisualPrice" + i.ToString(), 1000)
+            if (coins >= PlayerPrefs.GetInt("VisualPrice" + i.ToString(), 1000)
                 && PlayerPrefs.GetInt("VisualUnlocked" + i.ToString(), 0) == 0)
                 availableVisuals.Add(i);
         }
