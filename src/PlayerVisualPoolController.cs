@@ -39,8 +39,8 @@ public class PlayerVisualPoolController : MonoBehaviour {
 			}
 			
 			// Re-initialises the player so the new eye takes on isLeft and the right scale.
-			players[i].GetComponent<PlayerController>().InitPlayerComponents();
-			players[i].GetComponent<PlayerController>().InitPositionsAndScale();
+			players[i].InitPlayerComponents();
+			players[i].InitPositionsAndScale();
 		}
 	}
 
